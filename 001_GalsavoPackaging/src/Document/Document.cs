@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.IO.Packaging;
-using Galsavo.Packaging.Data;
 using Galsavo.Packaging.Cover;
 using Galsavo.Packaging.Pdf;
 using System.Windows;

@@ -17,4 +17,14 @@ namespace Galsavo.Packaging.Document
         /// <summary> 余白 </summary>
         Margin Margin { get; set; }
     }
+
+    /// <summary>
+    /// 封筒プロパティ。独自のメンバは持たない
+    /// </summary>
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [ComVisible(true)]
+    [GuidAttribute("5E3A9B17-C4D8-4F26-B0E1-8D7C6A2F5B93")]
+    public interface IEnvelopeProperties
+    {
+    }
 }

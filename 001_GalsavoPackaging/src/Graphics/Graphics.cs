@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using System.IO.Packaging;
 using System.Linq;
-using Galsavo.Packaging.Data;
 
 namespace Galsavo.Packaging.Graphics
 {
@@ -429,7 +428,27 @@ namespace Galsavo.Packaging.Graphics
         /// <summary>
         /// テキストブロックの Font に関する情報
         /// </summary>
-        System.Windows.FontStyle FontStyle { get; set; }
+        FontStyle FontStyle { get; set; }
+    }
+
+    /// <summary>
+    /// 日付ブロック。ITextBlock 以外のメンバは持たない
+    /// </summary>
+    [ComVisible(true)]
+    [Guid("3B8C1E52-6A0F-4D47-9E2B-5C1F7A4D8E31")]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    public interface IDateBlock
+    {
+    }
+
+    /// <summary>
+    /// 透かしブロック。ITextBlock 以外のメンバは持たない
+    /// </summary>
+    [ComVisible(true)]
+    [Guid("A7D2F4C9-1E6B-4B83-8C5A-2F9E0D3B7A64")]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    public interface IWaterMarkBlock
+    {
     }
     #endregion
 

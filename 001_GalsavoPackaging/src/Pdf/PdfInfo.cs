@@ -3,7 +3,6 @@ using System.IO.Packaging;
 using System.Xml.Serialization;
 using System.Windows;
 using System.Runtime.InteropServices;
-using Galsavo.Packaging.Data;
 
 namespace Galsavo.Packaging.Pdf
 {
