@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Galsavo.Tests
 {
-    public class PackageTests : IDisposable
+    public partial class PackageTests : IDisposable
     {
         private readonly string m_dir = Path.Combine(Path.GetTempPath(), "galsavo-tests-" + Guid.NewGuid().ToString("N"));
         private GalsavoPackage m_package = new GalsavoPackage();
