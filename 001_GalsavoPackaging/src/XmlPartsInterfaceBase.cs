@@ -358,14 +358,12 @@ namespace Galsavo.Packaging
         {
             // The flag is cleared first so every later ValidateInstanse call throws.
             this.IsInstanseActivated = false;
-            // The field is static, so this value is shared by every instance of the same closed
-            // generic type.
             m_blDisp = true;
         }
 
         /// <summary>
         /// 解放のステートを保持する属性です。
         /// </summary>
-        protected static bool m_blDisp = false;
+        protected bool m_blDisp = false;
     }
 }

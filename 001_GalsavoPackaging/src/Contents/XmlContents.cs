@@ -6,7 +6,7 @@ using Galsavo.Packaging.Graphics;
 namespace Galsavo.Packaging.Contents
 {
     /// <summary>XmlRootアトリビュートで宣言したルートで出力</summary>
-    [XmlRoot(Namespace = "http://schemas.vendor.example/common/2011/04/contents", ElementName = "Contents")]
+    [XmlRoot(Namespace = "http://schemas.galsavo.co.jp/common/2011/04/contents", ElementName = "Contents")]
     public class XmlContents : ICruRetXmlRoot
     {
         /* Common section */

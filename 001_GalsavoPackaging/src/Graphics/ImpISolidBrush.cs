@@ -21,14 +21,13 @@ namespace Galsavo.Packaging.Graphics
         }
 
         /// <summary>
-        /// The same XmlSolidBrush instance is passed to the new wrapper, so both wrappers read and
-        /// write one brush.
+        /// The new wrapper holds a copy of the XmlSolidBrush, so the two brushes are independent.
         /// </summary>
         public override ImpIBrushBase<TRoot> Clone()
         {
             if (m_element != null)
             {
-                return new ImpISolidBrush<TRoot>(m_packEntry, m_packagePart, m_rootElement, (XmlSolidBrush)m_element);
+                return new ImpISolidBrush<TRoot>(m_packEntry, m_packagePart, m_rootElement, (XmlSolidBrush)m_element.Clone());
             }
             throw new InvalidOperationException();
         }

@@ -6,7 +6,7 @@ namespace Galsavo.Packaging.Pdf
     /// <summary>
     /// PdfInfoを表す
     /// </summary>
-    [XmlRoot(Namespace = "http://schemas.printvendor.example/common/2011/04/pdfinfo", ElementName = "PdfInfo")]
+    [XmlRoot(Namespace = "http://schemas.galsavo.co.jp/common/2011/04/pdfinfo", ElementName = "PdfInfo")]
     public class XmlPdfInfo : ICruRetXmlRoot
     {
         /// <summary>

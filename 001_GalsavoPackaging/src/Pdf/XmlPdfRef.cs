@@ -106,11 +106,13 @@ namespace Galsavo.Packaging.Pdf
 
             clonedItem.TargetRegion = TargetRegion;
 
-            // The alignments of the clone are set to Center rather than copied from the source,
-            // and the scaling values are not assigned.
-            clonedItem.VerticalAlign = VAlignType.Center;
+            clonedItem.VerticalAlign = VerticalAlign;
 
-            clonedItem.HorizontalAlign = HAlignType.Center;
+            clonedItem.HorizontalAlign = HorizontalAlign;
+
+            clonedItem.EnlargeScaling = EnlargeScaling;
+
+            clonedItem.ReduceScaling = ReduceScaling;
 
             return obj;
         }
