@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Galsavo.Packaging;
 using Galsavo.Packaging.Contents;
 using Galsavo.Packaging.Cover;
@@ -111,15 +112,19 @@ namespace Galsavo.Tests
             image.SetImageData(PathOf("in.png", "image bytes"));
             image.ImageOrigin = new Point(3, 4);
             image.ImageScale = 0.5;
-            IPageGroup group = m_package.GetDocument().GetContents().GetPageGroup(0);
-            group.CopyPage(group.GetPageFromIndex(0));
+            host.DrawCopyGraphicsObj((IDrawingBase)image);
 
-            group = SaveAndReload().GetContents().GetPageGroup(0);
-            image = (IImageBlock)group.GetPageFromIndex(1).GetGraphics().GetGraphicsObjFromIndex(0);
+            host = SaveAndReload().GetContents().GetPageGroup(0).GetPageFromIndex(0).GetGraphics();
+            image = (IImageBlock)host.GetGraphicsObjFromIndex(1);
             image.GetImageData(PathOf("out.png"));
             Assert.Equal("image bytes", File.ReadAllText(PathOf("out.png")));
             Assert.Equal("3, 4", image.ImageOrigin.ToString());
             Assert.Equal(0.5, image.ImageScale);
+            m_package.Dispose();
+            using (var zip = System.IO.Compression.ZipFile.OpenRead(PathOf("reload.rp")))
+            {
+                Assert.Equal(2, zip.Entries.Count(entry => entry.FullName.StartsWith("resources/")));
+            }
         }
 
         [Fact]

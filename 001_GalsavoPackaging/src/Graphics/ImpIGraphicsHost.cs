@@ -157,8 +157,8 @@ namespace Galsavo.Packaging.Graphics
 
                     //複製して挿入する.
 
-                    //要素をコピーする.
-                    XmlDrawingBase cloneXmlDrawing = (XmlDrawingBase)drawingObj.XmlDrawingBase.Clone();
+                    //要素をコピーする(画像ブロックは画像パーツも複製する).
+                    XmlDrawingBase cloneXmlDrawing = drawingObj.Clone().XmlDrawingBase;
 
                     //グラフィックスの挿入
                     m_element.Add(cloneXmlDrawing);
