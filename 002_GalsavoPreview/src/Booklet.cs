@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Galsavo.Packaging.Document;
 using Galsavo.Preview.Imaging;
 using Galsavo.Preview.ContentsView;
 using Galsavo.Preview.CoverView;

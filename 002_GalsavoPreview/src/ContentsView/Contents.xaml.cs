@@ -10,6 +10,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
+using Galsavo.Packaging.Document;
 using Galsavo.Preview.Imaging;
 
 namespace Galsavo.Preview.ContentsView

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Media3D;
+using Galsavo.Packaging.Document;
 using Galsavo.Preview.Imaging;
 
 

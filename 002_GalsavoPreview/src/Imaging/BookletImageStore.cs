@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
+using Galsavo.Packaging;
+using Galsavo.Packaging.Document;
 
 namespace Galsavo.Preview.Imaging
 {
@@ -296,19 +298,19 @@ namespace Galsavo.Preview.Imaging
             // crops. A null sheet makes each of those crops return without touching its slot.
             front = (BitmapSource)this.m_paginator.GetCoverPage(true,path,scale, true);
 
-            this.CroppedBmp(front, CoverRegionType.Front);
+            this.CroppedBmp(front, RegionType.CoverFront);
 
             path2 = TempFileHelper.GetPageImageCashName();
             back = (BitmapSource)this.m_paginator.GetCoverPage(false,path2,scale,true);
-            this.CroppedBmp(back, CoverRegionType.Back);
+            this.CroppedBmp(back, RegionType.CoverBack);
 
             // The same two rendered sheets are cropped again into the inside and outside cover
             // slots. Cover1 and Cover4 come from the front sheet, and Cover2 and Cover3 come from
             // the back sheet.
-            this.CroppedBmp(front, CoverRegionType.Cover1);
-            this.CroppedBmp(back, CoverRegionType.Cover2);
-            this.CroppedBmp(back, CoverRegionType.Cover3);
-            this.CroppedBmp(front, CoverRegionType.Cover4);
+            this.CroppedBmp(front, RegionType.Cover1);
+            this.CroppedBmp(back, RegionType.Cover2);
+            this.CroppedBmp(back, RegionType.Cover3);
+            this.CroppedBmp(front, RegionType.Cover4);
         }
 
         private void CreatePrimaryContentsCache()
@@ -348,7 +350,7 @@ namespace Galsavo.Preview.Imaging
         /// Each crop is written to its own new temp file and recorded in the slot, so Dispose can
         /// delete it. The slot's size is replaced by the clamped crop size.
         /// </summary>
-        public void CroppedBmp(BitmapSource sourceImage, CoverRegionType region)
+        public void CroppedBmp(BitmapSource sourceImage, RegionType region)
         {
             if (sourceImage == null)
                 return;
@@ -358,22 +360,22 @@ namespace Galsavo.Preview.Imaging
 
             switch (region)
             {
-                case CoverRegionType.Front:
+                case RegionType.CoverFront:
                     cache = this.m_coverFrontCacheInfo;
                     break;
-                case CoverRegionType.Back:
+                case RegionType.CoverBack:
                     cache = this.m_coverBackCacheInfo;
                     break;
-                case CoverRegionType.Cover1:
+                case RegionType.Cover1:
                     cache = this.m_contentsCacheInfos[0];
                     break;
-                case CoverRegionType.Cover2:
+                case RegionType.Cover2:
                     cache = this.m_contentsCacheInfos[1];
                     break;
-                case CoverRegionType.Cover3:
+                case RegionType.Cover3:
                     cache = this.m_contentsCacheInfos[this.m_pageCount - 2];
                     break;
-                case CoverRegionType.Cover4:
+                case RegionType.Cover4:
                     cache = this.m_contentsCacheInfos[this.m_pageCount - 1];
                     break;
                 default:

@@ -410,4 +410,22 @@ namespace Galsavo.Preview.Imaging
         public UInt16 bfReserved2;      // 0x08-0x09
         public UInt32 bfOffBits;        // 0x0a-0x0d
     }
+
+    public class BITMAPINFOHEADER
+    {
+        /// <summary>
+        /// On-disk byte offsets of the 40-byte info header that follows the file header.
+        /// </summary>
+        public UInt32 biSize;           // 0x0e-0x11
+        public Int32 biWidth;           // 0x12-0x15
+        public Int32 biHeight;          // 0x16-0x19
+        public UInt16 biPlanes;         // 0x1a-0x1b
+        public UInt16 biBitCount;       // 0x1c-0x1d
+        public UInt32 biCompression;    // 0x1e-0x21
+        public UInt32 biSizeImage;      // 0x22-0x25
+        public Int32 biXPelsPerMeter;   // 0x26-0x29
+        public Int32 biYPelsPerMeter;   // 0x2a-0x2d
+        public UInt32 biClrUsed;        // 0x2e-0x31
+        public UInt32 biClrImportant;   // 0x32-0x35
+    }
 } 

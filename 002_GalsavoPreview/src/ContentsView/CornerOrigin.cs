@@ -1,0 +1,13 @@
+namespace Galsavo.Preview.ContentsView
+{
+    /// <summary>
+    /// ページをめくり始める角
+    /// </summary>
+    public enum CornerOrigin
+    {
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}
