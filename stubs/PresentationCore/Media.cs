@@ -36,7 +36,7 @@ namespace System.Windows.Media
     /// </summary>
     public sealed class ColorConverter : TypeConverter
     {
-        public static object ConvertFromString(string value)
+        public static new object ConvertFromString(string value)
         {
             if (value == null || !value.StartsWith("#") || (value.Length != 7 && value.Length != 9))
             {
