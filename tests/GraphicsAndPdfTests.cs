@@ -17,7 +17,12 @@ namespace Galsavo.Tests
 
         private IGraphicsHost NewPageGraphics(IDocument document)
         {
-            return document.CreateContents().AddPageGroup().AddPage(PageType.Page).GetGraphics();
+            return NewPage(document).GetGraphics();
+        }
+
+        private IPageBase NewPage(IDocument document)
+        {
+            return document.CreateContents().AddPageGroup().AddPage(PageType.Page);
         }
 
         [Fact]
@@ -202,7 +207,7 @@ namespace Galsavo.Tests
         {
             IDocument document = m_package.CreateDocument(AppType.BookletApp);
             IPdf pdf = document.CraetePdfInfo().CreatePdf("body", PathOf("b.pdf", "%PDF body"), PathOf("b.png", "thumb"));
-            IReference reference = ((IPage)NewPageGraphicsPage(document)).GetReference();
+            IReference reference = ((IPage)NewPage(document)).GetReference();
             reference.AddPdfRef(pdf, 1, 0);
             IPdfRef pdfRef = reference.AddPdfRef(pdf, 2, 90);
             pdfRef.TargetRegion = RegionType.Contents;
@@ -227,11 +232,6 @@ namespace Galsavo.Tests
             Assert.Equal(ScalingType.Center, pdfRef.ReduceScaling);
             reference.DeleteAllPdfRef();
             Assert.Equal(0, reference.PdfRefCount);
-        }
-
-        private IPageBase NewPageGraphicsPage(IDocument document)
-        {
-            return document.CreateContents().AddPageGroup().AddPage(PageType.Page);
         }
 
         [Fact]
