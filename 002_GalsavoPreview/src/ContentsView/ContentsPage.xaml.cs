@@ -103,7 +103,6 @@ namespace Galsavo.Preview.ContentsView
         public ContentsPage()
         {
             InitializeComponent();
-            Status = PageStatus.None;
             Loaded += (sender, e) => UpdateSpineShade();
         }
 

@@ -72,7 +72,7 @@ namespace Galsavo.Preview.Imaging
         public Size GetCoverSizeEx()
         {
             double scale = BookletPreviewDialog.ImageScale;
-            if (!m_initData.CoverSize.IsEmpty && m_initData.CoverSize.Width > 0 && m_initData.CoverSize.Height > 0)
+            if (m_initData.CoverSize.Width > 0 && m_initData.CoverSize.Height > 0)
             {
                 return new Size(m_initData.CoverSize.Width * scale, m_initData.CoverSize.Height * scale);
             }
