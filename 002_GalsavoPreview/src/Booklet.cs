@@ -138,8 +138,8 @@ namespace Galsavo.Preview
             set { SetValue(ViewModeProperty, value); }
         }
         /// <summary>
-        /// While the cover is shown, no inner sheet is current. Any move back to Contents must set
-        /// a valid sheet index again.
+        /// While the cover is shown, no inner sheet is current. A move back to Contents with no
+        /// current sheet, such as from the dialog's view-mode box, opens the first sheet.
         /// </summary>
         private static void ViewModePropertyChangedCallback(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
@@ -147,6 +147,10 @@ namespace Galsavo.Preview
             if ((ViewMode)args.NewValue == ViewMode.Cover)
             {
                 ((Booklet)obj).contentsPreview.CurrentSheetIndex = -1;
+            }
+            else if ((ViewMode)args.NewValue == ViewMode.Contents && ((Booklet)obj).contentsPreview.CurrentSheetIndex == -1)
+            {
+                ((Booklet)obj).contentsPreview.CurrentSheetIndex = 0;
             }
         }
 
