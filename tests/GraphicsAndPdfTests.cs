@@ -38,6 +38,9 @@ namespace Galsavo.Tests
             host.MoveGraphics(8, 0);
             Assert.Equal(0, host.IndexOfGraphicsObj(last.Identifier));
             Assert.Equal(GraphicsType.WaterMarkBlock, host.GetGraphicsObj(last.Identifier).DrawingType);
+            host.MoveGraphics(0, 1);
+            Assert.Equal(1, host.IndexOfGraphicsObj(last.Identifier));
+            host.MoveGraphics(1, 0);
             IDrawingBase copy = host.DrawCopyGraphicsObj(host.GetGraphicsObjFromIndex(1));
             Assert.NotEqual(host.GetGraphicsObjFromIndex(1).Identifier, copy.Identifier);
             Assert.Equal(GraphicsType.Line, copy.DrawingType);
@@ -181,10 +184,7 @@ namespace Galsavo.Tests
             info.CreatePdf("second", PathOf("2.pdf", "%PDF two"), PathOf("2.png", "thumb two"));
             Assert.Throws<ArgumentException>(() => info.CreatePdf("first", PathOf("1.pdf"), PathOf("1.png")));
             Assert.Throws<ArgumentException>(() => info.CreatePdf("", PathOf("1.pdf"), PathOf("1.png")));
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-            {
-                Assert.Equal(BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(PathOf("1.pdf")))).Replace("-", "").ToLower(), first.HashValue);
-            }
+            Assert.Equal(Md5Of(PathOf("1.pdf")), first.HashValue);
 
             info = SaveAndReload().GetPdfInfo();
             IPdf read = info.GetPdf("first");
@@ -200,6 +200,19 @@ namespace Galsavo.Tests
             Assert.Equal(1, info.PdfCount);
             Assert.Null(info.GetPdfFromHashValue(read.HashValue));
             Assert.Throws<ArgumentException>(() => info.GetPdf("first"));
+
+            IPdf second = info.GetPdf("second");
+            second.SetPdfData(PathOf("3.pdf", "%PDF three"));
+            Assert.Equal(Md5Of(PathOf("3.pdf")), second.HashValue);
+            Assert.Equal("second", info.GetPdfFromHashValue(Md5Of(PathOf("3.pdf"))).Name);
+        }
+
+        private static string Md5Of(string path)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                return BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(path))).Replace("-", "").ToLower();
+            }
         }
 
         [Fact]
@@ -253,6 +266,20 @@ namespace Galsavo.Tests
 
             document = SaveAndReload();
             Assert.Equal(0, document.GetPdfInfo().PdfCount);
+
+            document.GetPdfInfo().CreatePdf("saved", PathOf("s.pdf", "%PDF saved"), PathOf("s.png", "thumb"));
+            ((IImageBlock)NewPageGraphics(document).DrawGraphicsObj(GraphicsType.ImageBlock)).SetImageData(PathOf("i.png", "image"));
+            ((IImageBlock)document.GetCoverGroup().GetBackCoverGraphics().DrawGraphicsObj(GraphicsType.ImageBlock)).SetImageData(PathOf("i.png"));
+            document = SaveAndReload();
+            document.CraetePdfInfo();
+            document.CreateContents();
+            document.CreateCoverGroup();
+            m_package.Save(PathOf("reload.rp"));
+            m_package.Dispose();
+            using (var zip = System.IO.Compression.ZipFile.OpenRead(PathOf("reload.rp")))
+            {
+                Assert.Equal(0, zip.Entries.Count(entry => entry.FullName.StartsWith("resources/")));
+            }
         }
     }
 }

@@ -91,6 +91,33 @@ namespace Galsavo.Tests
 
             m_package.CreateDocument(AppType.BookletApp);
             Assert.Throws<RPDirectoryNotFoundException>(() => m_package.Save(Path.Combine(m_dir, "no-such-folder", "x.rp")));
+            Assert.ThrowsAny<Exception>(() => m_package.Save("/dev/full"));
+            Assert.True(m_package.IsModified);
+        }
+
+        [Fact]
+        public void AFailedSaveOrLoadLeavesTheOpenFileAsItWas()
+        {
+            m_package.CreateDocument(AppType.BookletApp).GetCoreProperties().Title = "saved";
+            SaveAndReload().GetCoreProperties().Title = "changed";
+            string path = PathOf("reload.rp");
+
+            Assert.ThrowsAny<Exception>(() => m_package.Save(m_dir));
+            Assert.Equal(path, m_package.PackagePath);
+            Assert.True(m_package.IsModified);
+            m_package.Dispose();
+
+            byte[] saved = File.ReadAllBytes(path);
+            using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Update))
+            using (StreamWriter writer = new StreamWriter(zip.GetEntry("document.rd").Open()))
+            {
+                writer.Write("not a document");
+            }
+            m_package = new GalsavoPackage();
+            Assert.Throws<Exception>(() => m_package.Load(path));
+            File.WriteAllBytes(path, saved);
+            m_package.Load(path);
+            Assert.Equal("saved", m_package.GetDocument().GetCoreProperties().Title);
         }
 
         [Fact]
@@ -167,6 +194,9 @@ namespace Galsavo.Tests
             contents.MovePageGroup(1, 0);
             Assert.Equal(0, contents.IndexOfPageGroup(second));
             Assert.Equal(1, contents.IndexOfPageGroup(first));
+            contents.MovePageGroup(0, 1);
+            Assert.Equal(1, contents.IndexOfPageGroup(second));
+            contents.MovePageGroup(1, 0);
             contents.DeletePageGroup(2);
 
             contents = SaveAndReload().GetContents();
@@ -207,6 +237,8 @@ namespace Galsavo.Tests
             Assert.NotEqual(page.Identifier, copy.Identifier);
             group.MovePage(2, 0);
             Assert.Equal(0, group.IndexOfPage(copy.Identifier));
+            group.MovePage(0, 2);
+            Assert.Equal(2, group.IndexOfPage(copy.Identifier));
             group.DeletePage(title.Identifier);
 
             group = SaveAndReload().GetContents().GetPageGroup(0);

@@ -65,7 +65,7 @@ namespace Galsavo.Packaging
         /// <summary>
         /// 一時パッケージパス
         /// </summary>
-        private static string m_tempPackagePath = null;
+        private string m_tempPackagePath = null;
 
         /// <summary>
         /// オープンしてあるパッケージパス
@@ -244,8 +244,7 @@ namespace Galsavo.Packaging
                 catch (Exception)
                 {
                 }
-                // m_tempPackagePath is static, so clearing it here affects every instance in the
-                // process.
+                // Each instance has its own temp path, so this clears only this instance's.
                 m_tempPackagePath = null;
             }
 
@@ -302,7 +301,7 @@ namespace Galsavo.Packaging
             // or CreateDocument.
             ValidateOpened();
 
-            if (!Directory.Exists(Path.GetDirectoryName(filePath)))
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(filePath))))
             {
                 throw new RPDirectoryNotFoundException(Path.GetDirectoryName(filePath));
             }
@@ -332,10 +331,12 @@ namespace Galsavo.Packaging
                     // the lock on it is restored.
                     m_packFileStream = new FileStream(m_packagePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
                 }
+                // The save stops here, so nothing is copied over the reopened file and the path
+                // and IsModified stay as they were.
+                throw;
             }
 
-            // Every failure inside this block is swallowed, so a failed save returns normally and
-            // IsModified stays true.
+            // A failure inside this block is thrown on to the caller, and IsModified stays true.
             try
             {
                 // Progress runs 0 after start, 10 after the document commit, 20 after the flush,
@@ -380,6 +381,7 @@ namespace Galsavo.Packaging
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -504,9 +506,14 @@ namespace Galsavo.Packaging
             catch (Exception)
             {
                 // On failure the package is unregistered and all state torn down, so the instance
-                // ends up not opened.
+                // ends up not opened. The package file is closed too, so it can be opened again.
                 PackageStore.RemovePackage(m_packStoreUri);
                 OnDispose(true);
+                if (m_packFileStream != null)
+                {
+                    m_packFileStream.Dispose();
+                    m_packFileStream = null;
+                }
                 throw;
             }
         }
@@ -609,7 +616,7 @@ namespace Galsavo.Packaging
             ValidateOpened();
 
             //指定ディレクトリチェック
-            if (!Directory.Exists(Path.GetDirectoryName(outputPath)))
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(outputPath))))
             {
                 throw new RPDirectoryNotFoundException(Path.GetDirectoryName(outputPath));
             }

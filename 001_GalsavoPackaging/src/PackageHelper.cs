@@ -149,7 +149,7 @@ namespace Galsavo.Packaging
                     retContentType = "application/galsavo.commonformats-package.covergroup+xml";
                     break;
                 case ContentType.PdfInfo:
-                    // This must match the ".ev" branch of GetContentTypeStringFromExt.
+                    // This must match the ".pi" and ".ev" branch of GetContentTypeStringFromExt.
                     retContentType = "application/galsavo.commonformats-package.envelope+xml";
                     break;
                 case ContentType.Pdf:
@@ -189,11 +189,11 @@ namespace Galsavo.Packaging
             }
 
             // The comparison ignores case, so ".PDF" and ".pdf" both give application/pdf. The
-            // case mapping follows the current culture.
-            string innerString = ext.ToLower();
+            // case mapping is the invariant one, so ".GIF" gives image/gif in any culture.
+            string innerString = ext.ToLowerInvariant();
 
-            // ".pi", which GetContentTypeExtension gives for PdfInfo, is not handled here. It
-            // falls to octet-stream, while ".ev" gives the PdfInfo MIME type.
+            // ".pi", which GetContentTypeExtension gives for PdfInfo, and ".ev" both give the
+            // PdfInfo MIME type.
             if (innerString.Equals(".rd"))
             {
                 return "application/galsavo.commonformats-package.document+xml";
@@ -206,7 +206,7 @@ namespace Galsavo.Packaging
             {
                 return "application/galsavo.commonformats-package.covergroup+xml";
             }
-            else if (innerString.Equals(".ev"))
+            else if (innerString.Equals(".pi") || innerString.Equals(".ev"))
             {
                 return "application/galsavo.commonformats-package.envelope+xml";
             }

@@ -16,12 +16,12 @@ namespace Galsavo.Packaging
         /// <param name="progressCallback">進捗時のイベント</param>
         public static void ProgressCopyStream(this Stream from, Stream to, ProgressEventDelegate progressCallback)
         {
-            // The progress counter is an int, so sources of 2 GB or more overflow it and report
-            // wrong percentages.
+            // The progress counter is a long, like the source length, so sources of 2 GB or more
+            // still report right percentages.
             int bufferSize = 1048576; //1MB
             byte[] buffer = new byte[bufferSize];
             int readResult = 0;
-            int progress = 0;
+            long progress = 0;
             long fileSize = from.Length;
 
             // Copies from the current position of from, but the percentage is based on the full

@@ -93,13 +93,13 @@ namespace Galsavo.Packaging.Contents
             XmlPageGroup pageGroup = (m_xmlInstanse.PageSequence[fromIndex]);
 
             //順番入れ替え
-            m_xmlInstanse.PageSequence.Insert(toIndex, pageGroup);
+            m_xmlInstanse.PageSequence.Insert(fromIndex < toIndex ? toIndex + 1 : toIndex, pageGroup);
 
             // For a forward move the original is still at fromIndex. For example, with A,B,C,D and
-            // 0 to 2, inserting gives A,B,A,C,D, and removing index 0 leaves B,A,C,D.
+            // 0 to 2, inserting gives A,B,C,A,D, and removing index 0 leaves B,C,A,D.
             if (fromIndex < toIndex)
             {
-                // After a forward move the group ends at toIndex - 1.
+                // After a forward move the group ends at toIndex.
                 m_xmlInstanse.PageSequence.RemoveAt(fromIndex);
             }
             else

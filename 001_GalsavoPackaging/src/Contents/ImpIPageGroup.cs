@@ -195,10 +195,9 @@ namespace Galsavo.Packaging.Contents
             if (m_element != null)
             {
                 //複製されたページ
-                XmlPageBase copyedPage = (XmlPageBase)m_element[page.Identifier].Clone();
+                XmlPageBase copyedPage = (XmlPageBase)m_element[page.Identifier]?.Clone();
 
-                // This check runs after Clone has already been called on the result of the id
-                // lookup.
+                // A page that is not in this group gives no copy, and this throws.
                 base.ValidateNull(copyedPage, "PageBase");
 
                 // The copy is appended at the end of the group, not placed next to the source.
@@ -238,10 +237,11 @@ namespace Galsavo.Packaging.Contents
                 // This stops before Insert, so an invalid index leaves the list unchanged.
                 base.ValidateNull(page, "PageBase");
 
-                // The page is briefly in the list twice.
-                m_element.Pages.Insert(toIndex, page);
-                // For example, with A,B,C and 0 to 2, inserting gives A,B,A,C and removing 0
-                // leaves B,A,C.
+                // The page is briefly in the list twice. A forward move inserts one further on,
+                // since removing the original then shifts the page down to toIndex.
+                m_element.Pages.Insert(fromIndex < toIndex ? toIndex + 1 : toIndex, page);
+                // For example, with A,B,C and 0 to 2, inserting gives A,B,C,A and removing 0
+                // leaves B,C,A.
                 if (fromIndex < toIndex)
                 {
                     // The original copy is still at fromIndex.

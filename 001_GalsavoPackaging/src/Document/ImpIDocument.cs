@@ -203,10 +203,16 @@ namespace Galsavo.Packaging.Document
             ValidateInstanse();
 
             RelationshipType toRelShip = RelationshipType.Contents;
+            PackageRelationship[] tgtRel = null;
 
-            // An existing cache means a part already exists. It and its child parts are removed
-            // before a fresh one is made, so the package never holds two parts for this
-            // relationship.
+            // A part read from the file is cached only once it is got, so it is got here first.
+            // The cached part and its child parts are then removed before a fresh one is made, so
+            // the package never holds two parts for this relationship.
+            if (m_cashContents == null && CheckRelationshipPart(toRelShip, out tgtRel)
+                && m_packagePart.Package.PartExists(tgtRel[0].TargetUri))
+            {
+                GetContents();
+            }
             if (m_cashContents != null)
             {
                 // Deletion runs before Dispose and while the cache is still set, because
@@ -244,7 +250,14 @@ namespace Galsavo.Packaging.Document
             ValidateInstanse();
 
             RelationshipType toRelShip = RelationshipType.CoverGroup;
+            PackageRelationship[] tgtRel = null;
 
+            // As in CreateContents, a part read from the file is got first so that it is replaced.
+            if (m_cashCoverGroup == null && CheckRelationshipPart(toRelShip, out tgtRel)
+                && m_packagePart.Package.PartExists(tgtRel[0].TargetUri))
+            {
+                GetCoverGroup();
+            }
             if (m_cashCoverGroup != null)
             {
                 // Deletion must come before Dispose, because DeletePartAndRelationship uses the
@@ -278,7 +291,14 @@ namespace Galsavo.Packaging.Document
             ValidateInstanse();
 
             RelationshipType toRelShip = RelationshipType.PdfInfo;
+            PackageRelationship[] tgtRel = null;
 
+            // As in CreateContents, a part read from the file is got first so that it is replaced.
+            if (m_cashPdfInfo == null && CheckRelationshipPart(toRelShip, out tgtRel)
+                && m_packagePart.Package.PartExists(tgtRel[0].TargetUri))
+            {
+                GetPdfInfo();
+            }
             if (m_cashPdfInfo != null)
             {
                 // Deletion must come before Dispose, because DeletePartAndRelationship uses the

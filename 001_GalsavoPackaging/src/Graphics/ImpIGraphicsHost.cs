@@ -211,10 +211,10 @@ namespace Galsavo.Packaging.Graphics
                 XmlDrawingBase drawingBase = m_element[from];
 
                 //順番入れ替え
-                m_element.Insert(to, drawingBase);
+                m_element.Insert(from < to ? to + 1 : to, drawingBase);
 
-                // For example, with A,B,C and 0 to 2, inserting gives A,B,A,C and removing 0
-                // leaves B,A,C.
+                // For example, with A,B,C and 0 to 2, inserting gives A,B,C,A and removing 0
+                // leaves B,C,A.
                 if (from < to)
                 {
                     // The original copy is still at from.

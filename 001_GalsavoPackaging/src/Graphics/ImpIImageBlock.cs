@@ -166,7 +166,7 @@ namespace Galsavo.Packaging.Graphics
         public void GetImageData(string outpath)
         {
             //出力先のディレクトリが存在しない場合
-            if (!Directory.Exists(Path.GetDirectoryName(outpath)))
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(outpath))))
             {
                 // The directory is checked before the element, so this is thrown even when there
                 // is no element.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Packaging;
+using System.Security.Cryptography;
 
 namespace Galsavo.Packaging.Pdf
 {
@@ -179,6 +180,13 @@ namespace Galsavo.Packaging.Pdf
                     {
                         fs.CopyTo(pst);
                     }
+                    // The hash is taken again in the form CreatePdf stores, so that it describes
+                    // the data now held.
+                    fs.Seek(0, SeekOrigin.Begin);
+                    using (MD5 md5 = MD5.Create())
+                    {
+                        m_element.HashValue = BitConverter.ToString(md5.ComputeHash(fs)).Replace("-", "").ToLower();
+                    }
                 }
                 // Source is changed only after the part has been written, so an error while
                 // copying leaves Source pointing at no relationship.
@@ -259,7 +267,7 @@ namespace Galsavo.Packaging.Pdf
         /// </summary>
         public string HashValue
         {
-            // Read-only; nothing in this class computes or updates it when the PDF data changes.
+            // Read-only; SetPdfData updates it when the PDF data changes.
             get
             {
                 if (m_element != null)

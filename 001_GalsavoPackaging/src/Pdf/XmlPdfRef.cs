@@ -91,8 +91,8 @@ namespace Galsavo.Packaging.Pdf
 
 
         /// <summary>
-        /// OnClone receives the new object from CloneableBase and fills it in. Ref, Page, Rotation
-        /// and TargetRegion are copied.
+        /// OnClone receives the new object from CloneableBase and fills it in. Ref, Page, Rotation,
+        /// TargetRegion, both alignments and both scalings are copied.
         /// </summary>
         protected override object OnClone(object obj)
         {
