@@ -103,6 +103,12 @@ namespace Galsavo.Preview
                     preSize = booklet.coverPreview.RenderSize;
                     booklet.coverPreview.LayoutTransform = new RotateTransform(coverAngle, preSize.Width / 2, preSize.Height / 2);
                 }
+                else
+                {
+                    // A side-bound store takes off the turn left by an earlier top-bound one.
+                    booklet.contentsPreview.LayoutTransform = null;
+                    booklet.coverPreview.LayoutTransform = null;
+                }
             }
         }
 

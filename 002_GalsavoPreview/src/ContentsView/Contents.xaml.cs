@@ -215,6 +215,13 @@ namespace Galsavo.Preview.ContentsView
                 sheetIndex = toSheetIndex;
             }
 
+            // A number that maps past either end is ignored, as the index setter ignores such an
+            // index.
+            if (sheetIndex < 0 || sheetIndex > curSheetCount)
+            {
+                return;
+            }
+
             // A value written by RefreshPageNum after a turn maps back to the sheet already shown
             // and stops here. This keeps the two from driving each other.
             if (book.CurrentSheetIndex == sheetIndex)

@@ -26,7 +26,8 @@ namespace Galsavo.Preview.ContentsView
 				, typeof(ContentsThick)
 				, new FrameworkPropertyMetadata(
 					0
-					, FrameworkPropertyMetadataOptions.AffectsRender));
+					, FrameworkPropertyMetadataOptions.AffectsRender
+					, new PropertyChangedCallback(ThickPagePropertyChangedCallback)));
 
 		/// <summary>
 		/// 厚みページ数を取得・設定します。
@@ -35,6 +36,14 @@ namespace Galsavo.Preview.ContentsView
 		{
 			get { return (int)GetValue(ThickPageProperty); }
 			set { SetValue(ThickPageProperty, value); }
+		}
+
+		/// <summary>
+		/// Whether the thickness shows depends on the page count too, so it is worked out again.
+		/// </summary>
+		private static void ThickPagePropertyChangedCallback(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+		{
+			((ContentsThick)obj).SetEnable(((ContentsThick)obj).ContentsPageStatus);
 		}
 
 		/// <summary>

@@ -466,8 +466,9 @@ namespace Galsavo.Preview.CoverView
             MoveCameraPos(cameraPoint, cameraDirection, upDirection, 0.4);
 
             // 225 faces the left side and 315 the right, matching MoveCameraToLeft and
-            // MoveCameraToRight; right binding starts on the left side.
+            // MoveCameraToRight; right binding starts on the left side, and the flag says so.
             _currentCameraAngle = (ImageStore.Binding == BindingType.Right) ? 225 : 315;
+            IsRightCoverAngle = (_currentCameraAngle == 315);
             MoveCameraAndLightAngle(_currentCameraAngle, _currentCameraAngle, 0.1, null);
 
             ScaleTransform3D rootScale = (ScaleTransform3D)TryFindResource("Transform3D_RootScale");
@@ -522,9 +523,9 @@ namespace Galsavo.Preview.CoverView
 
             lightAnime.EasingFunction = ease;
 
-            // Compose hands off from any running turn instead of jumping, so a second click in
-            // mid-turn continues smoothly.
-            lightTransform.Rotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, lightAnime, HandoffBehavior.Compose);
+            // SnapshotAndReplace takes the place of any earlier turn, so the clocks of past turns
+            // do not pile up on the rotation.
+            lightTransform.Rotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, lightAnime, HandoffBehavior.SnapshotAndReplace);
 
 
             var cameraTransfom = (RotateTransform3D)camera.Transform;
@@ -535,7 +536,7 @@ namespace Galsavo.Preview.CoverView
             {
                 cameraAnime.Completed += completedHandler;
             }
-            cameraTransfom.Rotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, cameraAnime, HandoffBehavior.Compose);
+            cameraTransfom.Rotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, cameraAnime, HandoffBehavior.SnapshotAndReplace);
 
         }
 

@@ -196,10 +196,11 @@ namespace Galsavo.Preview.Imaging
 					if (ImageSetThread == null)
 					{
 						// スレッドイメージのセットをスレッドで処理
+						// The image goes to the page whose path changed.
 						ImageSetThread = new WaitCallback(par =>
 						{
-							Dispatcher.BeginInvoke(new ParameterizedThreadStart(ImageSetDispatch)
-								, BitmapInfoHelper.CreateImage((string)par, false));
+							Dispatcher.BeginInvoke(new Action<ViewPageInfo, object>(ImageSetDispatch)
+								, pageInfo, BitmapInfoHelper.CreateImage((string)par, false));
 						});
 					}
 
@@ -217,12 +218,19 @@ namespace Galsavo.Preview.Imaging
 		/// <summary>
 		/// デリゲートでUIスレッドで処理
 		/// </summary>
+		/// <param name="pageInfo">画像を読み込んだページ</param>
 		/// <param name="image"></param>
-		private void ImageSetDispatch(object image)
+		private void ImageSetDispatch(ViewPageInfo pageInfo, object image)
 		{
 			// Runs on the UI thread. Setting ImageSource also raises IsActive, which calls back
 			// into AsyncImage_PropertyChanged and updates the animation again.
-			ViewPage.ImageSource = image as ImageSource;
+			pageInfo.ImageSource = image as ImageSource;
+
+			// A page no longer shown here keeps its image, and this element is left alone.
+			if (ViewPage != pageInfo)
+			{
+				return;
+			}
 
 			SetWaitAnimation(false);
 			InvalidateVisual();
@@ -334,9 +342,9 @@ namespace Galsavo.Preview.Imaging
 			double width = availableSize.Width;
 			double height = availableSize.Height;
 
-			// Claims all the space offered. An infinite size stays infinite.
-			return new Size(Double.IsInfinity(width) ? Double.PositiveInfinity : width
-				, Double.IsInfinity(height) ? Double.PositiveInfinity : height);
+			// Claims all the space offered. An infinite size asks for nothing on that axis.
+			return new Size(Double.IsInfinity(width) ? 0 : width
+				, Double.IsInfinity(height) ? 0 : height);
 		}
 
 		// 位置を決める
@@ -400,18 +408,18 @@ namespace Galsavo.Preview.Imaging
 			base.OnRender(drawingContext);
 
 			// 枠線
-			m_strokePen.Thickness = StrokeThickness.Left;
+			m_strokePen = new Pen(m_strokePen.Brush, StrokeThickness.Left);
 			// Side borders are drawn only on outer edges. When starting on the left, index 0 and 2
 			// get a left border and index 1 gets a right border; when starting on the right, this
-			// is mirrored. Top and bottom are always drawn. The shared pen's thickness is reset
-			// before each line.
+			// is mirrored. Top and bottom are always drawn. Each line gets a new pen of its own
+			// thickness, since the drawing keeps the pen it was given.
 			if (StrokeThickness.Left != 0
 				&& ((isLeftContents && (pageObjIndex == 0 || pageObjIndex == 2))
 				|| (!isLeftContents && pageObjIndex == 1)))
 			{
 				drawingContext.DrawLine(m_strokePen, rect.TopLeft, rect.BottomLeft);
 			}
-			m_strokePen.Thickness = StrokeThickness.Right;
+			m_strokePen = new Pen(m_strokePen.Brush, StrokeThickness.Right);
 			if (StrokeThickness.Right != 0
 				&& ((!isLeftContents && (pageObjIndex == 0 || pageObjIndex == 2))
 				|| (isLeftContents && pageObjIndex == 1)))
@@ -419,9 +427,9 @@ namespace Galsavo.Preview.Imaging
 				drawingContext.DrawLine(m_strokePen, rect.TopRight, rect.BottomRight);
 			}
 
-			m_strokePen.Thickness = StrokeThickness.Top;
+			m_strokePen = new Pen(m_strokePen.Brush, StrokeThickness.Top);
 			drawingContext.DrawLine(m_strokePen, rect.TopLeft, rect.TopRight);
-			m_strokePen.Thickness = StrokeThickness.Bottom;
+			m_strokePen = new Pen(m_strokePen.Brush, StrokeThickness.Bottom);
 			drawingContext.DrawLine(m_strokePen, rect.BottomLeft, rect.BottomRight);
 		}
 	}

@@ -87,20 +87,24 @@ namespace Galsavo.Preview.Imaging
 
             //ピクセルデータ位置 - ファイルヘッダ - 情報ヘッダ
             //Get size of color array
-            long GPixelByteSize = (bmpData.BmpFileHeader.bfOffBits - 14 - 40) / 4;
-            // Palette entries are counted from the gap between the 54 header bytes and the pixel
-            // data, 4 bytes each. Example: bfOffBits 1078 gives (1078-54)/4 = 256 entries, while
-            // bfOffBits 54 gives none and no palette.
-            if (0 != GPixelByteSize)
+            long GPixelByteSize = (bmpData.BmpInfoHeader.biBitCount > 8) ? 0 : Math.Min(
+                ((long)bmpData.BmpFileHeader.bfOffBits - 14 - bmpData.BmpInfoHeader.biSize) / 4,
+                1L << bmpData.BmpInfoHeader.biBitCount);
+            // Only bitmaps of 8 bits or fewer per pixel have a palette, of at most 2^bits entries.
+            // It lies between the info header, biSize bytes long, and the pixel data, 4 bytes an
+            // entry. Example: 8 bits, biSize 40 and bfOffBits 1078 give (1078-54)/4 = 256 entries,
+            // while bfOffBits 54 or less gives none and no palette.
+            if (0 < GPixelByteSize)
             {
                 List<Color> color = new List<Color>();
+                fs.Seek(14 + bmpData.BmpInfoHeader.biSize, SeekOrigin.Begin);
 
                 for (int i = 0; i < GPixelByteSize; i++)
                 {
                     fs.Read(buf, 0, 4);
-                    // Each entry is stored as blue, green, red, reserved. The reserved byte
-                    // becomes the alpha value.
-                    color.Add(Color.FromArgb(buf[3], buf[2], buf[1], buf[0]));
+                    // Each entry is stored as blue, green, red, reserved. The reserved byte is
+                    // not an alpha value, so every colour is opaque.
+                    color.Add(Color.FromRgb(buf[2], buf[1], buf[0]));
                 }
                 bmpData.Palette = new BitmapPalette(color);
             }

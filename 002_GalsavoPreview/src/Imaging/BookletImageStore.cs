@@ -112,7 +112,7 @@ namespace Galsavo.Preview.Imaging
             {
                 array.SetValue(current, num);
                 num++;
-                if (num >= array.Length || num >= this.Count)
+                if (num >= array.Length || num - index >= this.Count)
                 {
                     break;
                 }

@@ -70,7 +70,7 @@ namespace Galsavo.Preview.Imaging
         //----------------------------------
         //member variable
 
-        private int m_bottomPixelLineAdd = 0;
+        private long m_bottomPixelLineAdd = 0;
         /// <summary>
         /// Header data parsed by BitmapInfoHelper.Load. While this is null, the size properties
         /// report NaN or 0 and Format reports Bgr32.
@@ -79,9 +79,9 @@ namespace Galsavo.Preview.Imaging
 
         private string _ImagePath = "";
         /// <summary>
-        /// Set only when Inititalize both parses the header and maps the file. CopyPixelsCore
-        /// copies nothing while this is false, and CreateFileMapSection refuses to map again once
-        /// it is true.
+        /// Set only when Inititalize or ImagePath both parses the header and maps the file, and
+        /// cleared by CloseImageResource. CopyPixelsCore copies nothing while this is false, and
+        /// CreateFileMapSection refuses to map again while it is true.
         /// </summary>
         private bool m_initBmp = false;
     
@@ -101,7 +101,7 @@ namespace Galsavo.Preview.Imaging
                 CloseImageResource();
                 if (BitmapInfoHelper.Load(value, out m_bmpInitData))
                 {
-                    CreateFileMapSection(value);
+                    m_initBmp = CreateFileMapSection(value);
                 }
                     
             }
@@ -291,9 +291,9 @@ namespace Galsavo.Preview.Imaging
             }
 
             //Get mapped memory end
-            this.m_bottomPixelLineAdd = m_pBmpView.ToInt32()
-                                    + (int)m_bmpInitData.BmpFileHeader.bfOffBits
-                                    + (m_bmpInitData.Stride * m_bmpInitData.BmpInfoHeader.biHeight);
+            this.m_bottomPixelLineAdd = m_pBmpView.ToInt64()
+                                    + (long)m_bmpInitData.BmpFileHeader.bfOffBits
+                                    + ((long)m_bmpInitData.Stride * m_bmpInitData.BmpInfoHeader.biHeight);
 
             return true;
         }
@@ -328,6 +328,7 @@ namespace Galsavo.Preview.Imaging
             }
             // From here on, the size properties report NaN or 0 until another file is loaded.
             m_bmpInitData = null;
+            m_initBmp = false;
         }
     
         /// <summary>
@@ -367,14 +368,16 @@ namespace Galsavo.Preview.Imaging
                 // Rows in the file are stored bottom-up, so row y starts (y+1) strides before the
                 // end of the pixel data. Example: width 100 at 24 bpp gives stride
                 // ((2400+31)/32)*4 = 300. With height 50 and bfOffBits 54, the end is
-                // view+54+15000, and row 0 starts at view+54+14700.
-                Int32 bmpAdr = (Int32)(m_bottomPixelLineAdd - ((y + 1) * m_bmpInitData.Stride));
-                Int32 renderBufAdr = (Int32)(buffer.ToInt32() + (stride * (y - sourceRect.Y)));
+                // view+54+15000, and row 0 starts at view+54+14700. The copy starts at column X
+                // of that row and takes the bytes of Width pixels.
+                Int64 bmpAdr = m_bottomPixelLineAdd - ((y + 1) * (long)m_bmpInitData.Stride)
+                    + ((long)sourceRect.X * m_bmpInitData.BmpInfoHeader.biBitCount / 8);
+                Int64 renderBufAdr = buffer.ToInt64() + ((long)stride * (y - sourceRect.Y));
 
                 IntPtr origBuffer   = new IntPtr(bmpAdr);
                 IntPtr destBuffer   = new IntPtr(renderBufAdr);
 
-                CopyMemory(destBuffer, origBuffer, stride);
+                CopyMemory(destBuffer, origBuffer, (sourceRect.Width * m_bmpInitData.BmpInfoHeader.biBitCount + 7) / 8);
             }
         }
 

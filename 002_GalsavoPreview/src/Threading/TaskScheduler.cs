@@ -99,6 +99,10 @@ namespace Galsavo.Preview.Threading
             if (m_isStart)
                 return;
 
+            // An earlier End left these set; a new worker starts with them cleared.
+            this.ThreadEnd = false;
+            this.m_endEvent.Reset();
+
             this.m_background = new Thread(Run);
             // STA lets tasks use COM or WPF objects that require a single-threaded apartment.
             this.m_background.SetApartmentState(ApartmentState.STA);
@@ -197,6 +201,8 @@ namespace Galsavo.Preview.Threading
                 {
                     task = this.m_taskList[0];
                     this.m_taskList.RemoveAt(0);
+                    // Marked busy while still under the lock, so DeleteAllTask waits for it.
+                    this.m_busyEvent.Reset();
                 }
                 else
                     return true;
